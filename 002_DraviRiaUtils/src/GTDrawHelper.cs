@@ -1,0 +1,22 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace DraviRia.Utils
+{
+	public static class GTDrawHelper
+	{
+		/// <summary>
+		/// Draws a stretched texture from start to end; the rectangle is width pixels tall and its
+		/// length is rounded down to whole pixels.
+		/// </summary>
+		public static void DrawLine(SpriteBatch p_spriteBatch, Texture2D p_texture, Vector2 p_start, Vector2 p_end, int p_width, Color p_color)
+		{
+			Vector2 vector = p_end - p_start;
+			float rotation = (float)Math.Atan2((double)vector.Y, (double)vector.X);
+			// The origin is half the width down the texture, so the line is centred on the
+			// start-to-end path.
+			p_spriteBatch.Draw(p_texture, new Rectangle((int)p_start.X, (int)p_start.Y - p_width / 2, (int)vector.Length(), p_width), null, p_color, rotation, new Vector2(0f, (float)(p_width / 2)), SpriteEffects.None, 0f);
+		}
+	}
+}
