@@ -25,7 +25,7 @@ namespace CymeLia.Components
             for ( int i = 0; i < m_numBars; i++)
             {
                 GTImage bar = new GTImage(progress);
-                bar.Anchor = Anchor.Left;
+                bar.Anchor = Anchor.CenterLeft;
                 bar.Width = 19;
                 bar.Height = 75;
 

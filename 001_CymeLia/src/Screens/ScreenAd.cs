@@ -69,7 +69,7 @@ namespace CymeLia.Screens
 
 
             m_ad = new GTButton();
-            m_ad.SetImage(m_adImage, GTButton.ButtonState.Default);
+            m_ad.SetImage(m_adImage, GTButton.ButtonState.Normal);
             m_ad.HighlightColor = Color.White;
             m_ad.Size = new Vector2(510,717);
             m_ad.Anchor = Anchor.Center;
@@ -88,8 +88,8 @@ namespace CymeLia.Screens
 
 
             GTButton btnBack = new GTButton();
-			btnBack.SetImage(m_content.Load<Texture2D>("Images/Menu/" + "Ad/close_button_default.png"), GTButton.ButtonState.Default);
-            btnBack.SetImage(m_content.Load<Texture2D>("Images/Menu/" + "Ad/close_button_active.png"), GTButton.ButtonState.Pressed);
+			btnBack.SetImage(m_content.Load<Texture2D>("Images/Menu/" + "Ad/close_button_default.png"), GTButton.ButtonState.Normal);
+            btnBack.SetImage(m_content.Load<Texture2D>("Images/Menu/" + "Ad/close_button_active.png"), GTButton.ButtonState.Active);
             btnBack.Size = new Vector2(92, 93);
             btnBack.Anchor = Anchor.TopRight;
             m_adFrame.AddChild(btnBack);

@@ -59,8 +59,8 @@ namespace CymeLia.Screens
             AddChild(m_addFrame);
 
             m_btnYes = new GTButton();
-            m_btnYes.SetImage(m_content.Load<Texture2D>("Images/AppRater/yes_button_default.png"), GTButton.ButtonState.NORMAL);
-            m_btnYes.SetImage(m_content.Load<Texture2D>("Images/AppRater/yes_button_active.png"), GTButton.ButtonState.HIGHLIGHTED);
+            m_btnYes.SetImage(m_content.Load<Texture2D>("Images/AppRater/yes_button_default.png"), GTButton.ButtonState.Normal);
+            m_btnYes.SetImage(m_content.Load<Texture2D>("Images/AppRater/yes_button_active.png"), GTButton.ButtonState.Active);
             m_btnYes.Size = new Vector2(441, 110);
             m_btnYes.Anchor = Anchor.TopCenter;
             m_addFrame.AddChild(m_btnYes);
@@ -70,8 +70,8 @@ namespace CymeLia.Screens
             m_btnYes.EvtClick += OnBtnYesClick;
 
             m_btnLater = new GTButton();
-            m_btnLater.SetImage(m_content.Load<Texture2D>("Images/AppRater/remind_button_default.png"), GTButton.ButtonState.NORMAL);
-            m_btnLater.SetImage(m_content.Load<Texture2D>("Images/AppRater/remind_button_active.png"), GTButton.ButtonState.HIGHLIGHTED);
+            m_btnLater.SetImage(m_content.Load<Texture2D>("Images/AppRater/remind_button_default.png"), GTButton.ButtonState.Normal);
+            m_btnLater.SetImage(m_content.Load<Texture2D>("Images/AppRater/remind_button_active.png"), GTButton.ButtonState.Active);
             m_btnLater.Size = new Vector2(441, 110);
             m_btnLater.Anchor = Anchor.TopCenter;
             m_addFrame.AddChild(m_btnLater);
@@ -79,8 +79,8 @@ namespace CymeLia.Screens
             m_btnLater.EvtClick += OnBtnLaterClick;
 
             m_btnNever = new GTButton();
-            m_btnNever.SetImage(m_content.Load<Texture2D>("Images/AppRater/never_button_default.png"), GTButton.ButtonState.NORMAL);
-            m_btnNever.SetImage(m_content.Load<Texture2D>("Images/AppRater/never_button_active.png"), GTButton.ButtonState.HIGHLIGHTED);
+            m_btnNever.SetImage(m_content.Load<Texture2D>("Images/AppRater/never_button_default.png"), GTButton.ButtonState.Normal);
+            m_btnNever.SetImage(m_content.Load<Texture2D>("Images/AppRater/never_button_active.png"), GTButton.ButtonState.Active);
             m_btnNever.Size = new Vector2(441, 110);
             m_btnNever.Anchor = Anchor.TopCenter;
             m_addFrame.AddChild(m_btnNever);

@@ -72,13 +72,13 @@ namespace CymeLia.Screens {
 
 			btn_back = new GTButton();
 			btn_back.SetImage(m_content.Load<Texture2D>("Images/DorkDetector/back_button_default.png"), GTButton.ButtonState.Normal);
-			btn_back.SetImage(m_content.Load<Texture2D>("Images/DorkDetector/back_button_active.png"), GTButton.ButtonState.Pressed);
+			btn_back.SetImage(m_content.Load<Texture2D>("Images/DorkDetector/back_button_active.png"), GTButton.ButtonState.Active);
 			AddChild(btn_back);
 			btn_back.EvtClick += OnBtnBackClick;
 
 			btn_tutorial = new GTButton();
 			btn_tutorial.SetImage(m_content.Load<Texture2D>("Images/DorkDetector/tutorial_button_default.png"), GTButton.ButtonState.Normal);
-			btn_tutorial.SetImage(m_content.Load<Texture2D>("Images/DorkDetector/tutorial_button_active.png"), GTButton.ButtonState.Pressed);
+			btn_tutorial.SetImage(m_content.Load<Texture2D>("Images/DorkDetector/tutorial_button_active.png"), GTButton.ButtonState.Active);
 			AddChild(btn_tutorial);
 			btn_tutorial.EvtClick += OnBtnTutorialClick;
 
@@ -107,7 +107,7 @@ namespace CymeLia.Screens {
 
 			m_btnToggleMode = new GTToggleButton();
 			m_btnToggleMode.SetImage(m_content.Load<Texture2D>("Images/DorkDetector/screw_default"), GTButton.ButtonState.Normal);
-			m_btnToggleMode.SetImage(m_content.Load<Texture2D>("Images/DorkDetector/screw_active"), GTButton.ButtonState.Pressed);
+			m_btnToggleMode.SetImage(m_content.Load<Texture2D>("Images/DorkDetector/screw_active"), GTButton.ButtonState.Active);
 			m_centerContent.AddChild(m_btnToggleMode);
 
 			m_bar = new DorkDetectorBar(23, m_content);

@@ -62,8 +62,8 @@ namespace CymeLia.Screens
 
             // Create back button
             btn_back = new GTButton();
-            btn_back.SetImage(m_content.Load<Texture2D>("Images/FartFinder/back_button_default.png"), GTButton.ButtonState.NORMAL);
-            btn_back.SetImage(m_content.Load<Texture2D>("Images/FartFinder/back_button_active.png"), GTButton.ButtonState.HIGHLIGHTED);
+            btn_back.SetImage(m_content.Load<Texture2D>("Images/FartFinder/back_button_default.png"), GTButton.ButtonState.Normal);
+            btn_back.SetImage(m_content.Load<Texture2D>("Images/FartFinder/back_button_active.png"), GTButton.ButtonState.Active);
             AddChild(btn_back);
             btn_back.EvtClick += new ButtonEventHandler(OnBtnBackClick);
 
@@ -184,7 +184,7 @@ namespace CymeLia.Screens
         private GTButton CreateTestButton()
         {
             GTButton btn = new GTButton();
-            btn.SetImage(m_content.Load<Texture2D>("Images/EyeFright/number_selection.png"), GTButton.ButtonState.NORMAL);
+            btn.SetImage(m_content.Load<Texture2D>("Images/EyeFright/number_selection.png"), GTButton.ButtonState.Normal);
             // White * 0 is fully transparent, so the selection marker stays invisible until the
             // button is highlighted.
             btn.NormalColor = Color.White * 0;

@@ -108,25 +108,25 @@ namespace CymeLia.Screens
                 {   // setup buttons
 
                     btn_back = new GTButton();
-                    btn_back.SetImage(m_content.Load<Texture2D>("Images/FartFinder/back_button_default.png"), GTButton.ButtonState.Default);
-                    btn_back.SetImage(m_content.Load<Texture2D>("Images/FartFinder/back_button_active.png"), GTButton.ButtonState.Pressed);
+                    btn_back.SetImage(m_content.Load<Texture2D>("Images/FartFinder/back_button_default.png"), GTButton.ButtonState.Normal);
+                    btn_back.SetImage(m_content.Load<Texture2D>("Images/FartFinder/back_button_active.png"), GTButton.ButtonState.Active);
                     AddChild(btn_back);
                     btn_back.EvtClick += OnBtnBackClick;
 
                     btn_tutorial = new GTButton();
-                    btn_tutorial.SetImage(m_content.Load<Texture2D>("Images/FartFinder/tutorial_button_default.png"), GTButton.ButtonState.Default);
-                    btn_tutorial.SetImage(m_content.Load<Texture2D>("Images/FartFinder/tutorial_button_active.png"), GTButton.ButtonState.Pressed);					
+                    btn_tutorial.SetImage(m_content.Load<Texture2D>("Images/FartFinder/tutorial_button_default.png"), GTButton.ButtonState.Normal);
+                    btn_tutorial.SetImage(m_content.Load<Texture2D>("Images/FartFinder/tutorial_button_active.png"), GTButton.ButtonState.Active);					
                     AddChild(btn_tutorial);
                     btn_tutorial.EvtClick += OnBtnTutorialClick;
 
                     btn_start = new GTButton();
-                    btn_start.SetImage(m_content.Load<Texture2D>("Images/FartFinder/start_button_default.png"),  GTButton.ButtonState.Default);
-                    btn_start.SetImage(m_content.Load<Texture2D>("Images/FartFinder/start_button_active.png"), GTButton.ButtonState.Pressed);
+                    btn_start.SetImage(m_content.Load<Texture2D>("Images/FartFinder/start_button_default.png"),  GTButton.ButtonState.Normal);
+                    btn_start.SetImage(m_content.Load<Texture2D>("Images/FartFinder/start_button_active.png"), GTButton.ButtonState.Active);
                     AddChild(btn_start);
 
                     btn_stop = new GTButton();
-                    btn_stop.SetImage(m_content.Load<Texture2D>("Images/FartFinder/stop_button_default.png"), GTButton.ButtonState.Default);
-                    btn_stop.SetImage(m_content.Load<Texture2D>("Images/FartFinder/stop_button_active.png"), GTButton.ButtonState.Pressed);
+                    btn_stop.SetImage(m_content.Load<Texture2D>("Images/FartFinder/stop_button_default.png"), GTButton.ButtonState.Normal);
+                    btn_stop.SetImage(m_content.Load<Texture2D>("Images/FartFinder/stop_button_active.png"), GTButton.ButtonState.Active);
                     AddChild(btn_stop);
                     // Start and stop share the same position and size; only one is enabled at a
                     // time, and Start and Stop swap them.
@@ -281,18 +281,18 @@ namespace CymeLia.Screens
             foreground.Position = new Vector3(0,0,3);
 
             obvazaLogo.Size = new Vector2(170, 48);
-            obvazaLogo.Anchor = Anchor.BottomHorizCenter;
+            obvazaLogo.Anchor = Anchor.TopCenter;
             obvazaLogo.LocalPosition = new Vector3(BPGame.ScreenWidth / 2, BPGame.ScreenHeight - 77, 4);
 
             btn_back.Size = new Vector2(79, 78);
             btn_back.Position = new Vector3(27, BPGame.ScreenHeight - 90, 4);
             btn_tutorial.Size = new Vector2(79, 78);
-            btn_tutorial.Anchor = Anchor.BottomRight;
+            btn_tutorial.Anchor = Anchor.TopRight;
             btn_tutorial.Position = new Vector3(BPGame.ScreenWidth - 27, BPGame.ScreenHeight - 90, 4);
-            btn_start.Anchor = Anchor.Middle;
+            btn_start.Anchor = Anchor.Center;
             btn_start.Size = new Vector2(252, 251);
             btn_start.Position = new Vector3(BPGame.ScreenWidth / 2, BPGame.ScreenHeight * 0.69f, 4);
-            btn_stop.Anchor = Anchor.Middle;
+            btn_stop.Anchor = Anchor.Center;
             btn_stop.Size = new Vector2(252, 251);
             btn_stop.Position = new Vector3(BPGame.ScreenWidth / 2, BPGame.ScreenHeight * 0.69f, 4);
 
@@ -311,18 +311,18 @@ namespace CymeLia.Screens
             foreground.Position = new Vector3(0,0,3);
 
             obvazaLogo.Size = new Vector2(113, 32);
-            obvazaLogo.Anchor = Anchor.BottomHorizCenter;
+            obvazaLogo.Anchor = Anchor.TopCenter;
             obvazaLogo.LocalPosition = new Vector3(BPGame.ScreenWidth / 2, BPGame.ScreenHeight - 59, 4);
 
             btn_back.Size = new Vector2(52, 52);
             btn_back.Position = new Vector3(14, BPGame.ScreenHeight - 67, 4);
             btn_tutorial.Size = new Vector2(52, 52);
-            btn_tutorial.Anchor = Anchor.BottomRight;
+            btn_tutorial.Anchor = Anchor.TopRight;
             btn_tutorial.Position = new Vector3(BPGame.ScreenWidth - 14, BPGame.ScreenHeight - 67, 4);
-            btn_start.Anchor = Anchor.Middle;
+            btn_start.Anchor = Anchor.Center;
             btn_start.Size = new Vector2(168, 167);
             btn_start.Position = new Vector3(BPGame.ScreenWidth / 2, BPGame.ScreenHeight * 0.69f, 4);
-            btn_stop.Anchor = Anchor.Middle;
+            btn_stop.Anchor = Anchor.Center;
             btn_stop.Size = new Vector2(168, 167);
             btn_stop.Position = new Vector3(BPGame.ScreenWidth / 2, BPGame.ScreenHeight * 0.69f, 4);
 

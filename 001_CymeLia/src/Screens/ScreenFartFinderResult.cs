@@ -43,7 +43,7 @@ namespace CymeLia.Screens
             background = new GTImage();
             background.Image = m_content.Load<Texture2D>("Images/FartFinder/results_screen.png");
             background.Size = new Vector2(768, 1024);
-            background.Anchor = Anchor.Middle;
+            background.Anchor = Anchor.Center;
             background.LocalPosition = new Vector3(BPGame.ScreenWidth / 2,BPGame.ScreenHeight / 2, 1);
             background.Tint = Color.White;
             AddChild(background);

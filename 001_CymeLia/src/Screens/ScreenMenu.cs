@@ -61,7 +61,7 @@ namespace CymeLia.Screens
             AddChild(m_imgWaterballoon);
 
             m_btnStinkbomb = new GTButton();
-            m_btnStinkbomb.SetImage(m_content.Load<Texture2D>("Images/Menu/more_button_default.png"), GTButton.ButtonState.Default);
+            m_btnStinkbomb.SetImage(m_content.Load<Texture2D>("Images/Menu/more_button_default.png"), GTButton.ButtonState.Normal);
             m_btnStinkbomb.SetImage(m_content.Load<Texture2D>("Images/Menu/more_button_active.png"), GTButton.ButtonState.Active);
             AddChild(m_btnStinkbomb);
             // This button opens an external web page in the system browser through an ACTION_VIEW
@@ -85,7 +85,7 @@ namespace CymeLia.Screens
             m_btnNode.AddChild(m_imgButtonBg);
 
             m_btnObvazaBigmouth = new GTButton();
-            m_btnObvazaBigmouth.SetImage(m_content.Load<Texture2D>("Images/Menu/obvaza_bigmouth_button_default.png"), GTButton.ButtonState.Default);
+            m_btnObvazaBigmouth.SetImage(m_content.Load<Texture2D>("Images/Menu/obvaza_bigmouth_button_default.png"), GTButton.ButtonState.Normal);
             m_btnObvazaBigmouth.SetImage(m_content.Load<Texture2D>("Images/Menu/obvaza_bigmouth_button_active.png"), GTButton.ButtonState.Active);
             m_btnNode.AddChild(m_btnObvazaBigmouth);
             m_btnObvazaBigmouth.EvtClick += (sender, e) =>
@@ -99,7 +99,7 @@ namespace CymeLia.Screens
             };
 
             m_btnSuperSoundboard = new GTButton();
-            m_btnSuperSoundboard.SetImage(m_content.Load<Texture2D>("Images/Menu/super_soundboard_button_default.png"), GTButton.ButtonState.Default);
+            m_btnSuperSoundboard.SetImage(m_content.Load<Texture2D>("Images/Menu/super_soundboard_button_default.png"), GTButton.ButtonState.Normal);
             m_btnSuperSoundboard.SetImage(m_content.Load<Texture2D>("Images/Menu/super_soundboard_button_active.png"), GTButton.ButtonState.Active);
             m_btnNode.AddChild(m_btnSuperSoundboard);
             m_btnSuperSoundboard.EvtClick += (sender, e) =>
@@ -110,7 +110,7 @@ namespace CymeLia.Screens
             };
 
             m_btnFartFinder = new GTButton();
-            m_btnFartFinder.SetImage(m_content.Load<Texture2D>("Images/Menu/fart_finder_button_default.png"), GTButton.ButtonState.Default);
+            m_btnFartFinder.SetImage(m_content.Load<Texture2D>("Images/Menu/fart_finder_button_default.png"), GTButton.ButtonState.Normal);
             m_btnFartFinder.SetImage(m_content.Load<Texture2D>("Images/Menu/fart_finder_button_active.png"), GTButton.ButtonState.Active);
             m_btnNode.AddChild(m_btnFartFinder);
             m_btnFartFinder.EvtClick += (sender, e) =>
@@ -121,7 +121,7 @@ namespace CymeLia.Screens
             };
 
             m_btnDorkDetector = new GTButton();
-            m_btnDorkDetector.SetImage(m_content.Load<Texture2D>("Images/Menu/dork_detector_button_default.png"), GTButton.ButtonState.Default);
+            m_btnDorkDetector.SetImage(m_content.Load<Texture2D>("Images/Menu/dork_detector_button_default.png"), GTButton.ButtonState.Normal);
             m_btnDorkDetector.SetImage(m_content.Load<Texture2D>("Images/Menu/dork_detector_button_active.png"), GTButton.ButtonState.Active);
             m_btnNode.AddChild(m_btnDorkDetector);
             m_btnDorkDetector.EvtClick += (sender, e) =>
@@ -132,7 +132,7 @@ namespace CymeLia.Screens
             };
 
             m_btnEyeFright = new GTButton();
-            m_btnEyeFright.SetImage(m_content.Load<Texture2D>("Images/Menu/eye_fright_button_default.png"), GTButton.ButtonState.Default);
+            m_btnEyeFright.SetImage(m_content.Load<Texture2D>("Images/Menu/eye_fright_button_default.png"), GTButton.ButtonState.Normal);
             m_btnEyeFright.SetImage(m_content.Load<Texture2D>("Images/Menu/eye_fright_button_active.png"), GTButton.ButtonState.Active);
             m_btnNode.AddChild(m_btnEyeFright);
             m_btnEyeFright.EvtClick += (sender, e) =>

@@ -61,7 +61,7 @@ namespace CymeLia.Screens
             AddChild(m_background);
 
             btn_back = new GTButton();
-            btn_back.SetImage(m_content.Load<Texture2D>("Images/Mouthboard/back_button_mouth_default.png"), GTButton.ButtonState.Default);
+            btn_back.SetImage(m_content.Load<Texture2D>("Images/Mouthboard/back_button_mouth_default.png"), GTButton.ButtonState.Normal);
             btn_back.SetImage(m_content.Load<Texture2D>("Images/Mouthboard/back_button_mouth_active.png"), GTButton.ButtonState.Active);
             AddChild(btn_back);
             btn_back.EvtClick += OnBtnBackClick;

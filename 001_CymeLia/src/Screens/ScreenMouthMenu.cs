@@ -46,26 +46,26 @@ namespace CymeLia.Screens
 
 			btn_back = new GTButton();
 			btn_back.SetImage(m_content.Load<Texture2D>("Images/back_button_default.png"), GTButton.ButtonState.Normal);
-			btn_back.SetImage(m_content.Load<Texture2D>("Images/back_button_active.png"), GTButton.ButtonState.Pressed);
+			btn_back.SetImage(m_content.Load<Texture2D>("Images/back_button_active.png"), GTButton.ButtonState.Active);
 			AddChild(btn_back);
 			btn_back.EvtClick += OnBtnBackClick;
 
 			btn_start = new GTButton();
 			btn_start.SetImage(m_content.Load<Texture2D>("Images/Mouthboard/tick_button_default.png"), GTButton.ButtonState.Normal);
-			btn_start.SetImage(m_content.Load<Texture2D>("Images/Mouthboard/tick_button_active.png"), GTButton.ButtonState.Pressed);
+			btn_start.SetImage(m_content.Load<Texture2D>("Images/Mouthboard/tick_button_active.png"), GTButton.ButtonState.Active);
 			AddChild(btn_start);
 			btn_start.EvtClick += OnBtnStartClick;
 
 
 			btn_prev = new GTButton();
 			btn_prev.SetImage(m_content.Load<Texture2D>("Images/Mouthboard/arrow_button_left_default.png"), GTButton.ButtonState.Normal);
-			btn_prev.SetImage(m_content.Load<Texture2D>("Images/Mouthboard/arrow_button_left_active.png"), GTButton.ButtonState.Pressed);
+			btn_prev.SetImage(m_content.Load<Texture2D>("Images/Mouthboard/arrow_button_left_active.png"), GTButton.ButtonState.Active);
 			AddChild(btn_prev);
 			btn_prev.EvtClick += PreviousCharacter;
 
 			btn_next = new GTButton();
 			btn_next.SetImage(m_content.Load<Texture2D>("Images/Mouthboard/arrow_button_right_default.png"), GTButton.ButtonState.Normal);
-			btn_next.SetImage(m_content.Load<Texture2D>("Images/Mouthboard/arrow_button_right_active.png"), GTButton.ButtonState.Pressed);
+			btn_next.SetImage(m_content.Load<Texture2D>("Images/Mouthboard/arrow_button_right_active.png"), GTButton.ButtonState.Active);
 			AddChild(btn_next);
 			btn_next.EvtClick += NextCharacter;
 

@@ -90,7 +90,7 @@ namespace CymeLia.Screens
 			AddChild (m_imgSpeakerFrame = new GTImage (m_content.Load<Texture2D> ("Images/Soundboard/speaker_outer.png")));
 
 			btn_back = new GTButton ();
-			btn_back.SetImage (m_content.Load<Texture2D> ("Images/Soundboard/back_button_default.png"), GTButton.ButtonState.Default);
+			btn_back.SetImage (m_content.Load<Texture2D> ("Images/Soundboard/back_button_default.png"), GTButton.ButtonState.Normal);
 			btn_back.SetImage (m_content.Load<Texture2D> ("Images/Soundboard/back_button_active.png"), GTButton.ButtonState.Active);
 			AddChild (btn_back);
 			btn_back.EvtClick += OnBtnBackClick;
@@ -103,14 +103,14 @@ namespace CymeLia.Screens
 			m_imgBackgroundPanel.AddChild (m_timerAnchorNode);
 
 			m_btn_timerUp = new GTButton ();
-			m_btn_timerUp.SetImage (m_content.Load<Texture2D> ("Images/Soundboard/timer_button_up_default.png"), GTButton.ButtonState.Default);
+			m_btn_timerUp.SetImage (m_content.Load<Texture2D> ("Images/Soundboard/timer_button_up_default.png"), GTButton.ButtonState.Normal);
 			m_btn_timerUp.SetImage (m_content.Load<Texture2D> ("Images/Soundboard/timer_button_up_active.png"), GTButton.ButtonState.Active);
 			m_timerAnchorNode.AddChild (m_btn_timerUp);
 			m_btn_timerUp.DisabledColor = Color.DarkGray;
 			m_btn_timerUp.EvtClick += TimeStepUp;
 
 			m_btn_timerDown = new GTButton ();
-			m_btn_timerDown.SetImage (m_content.Load<Texture2D> ("Images/Soundboard/timer_button_down_default.png"), GTButton.ButtonState.Default);
+			m_btn_timerDown.SetImage (m_content.Load<Texture2D> ("Images/Soundboard/timer_button_down_default.png"), GTButton.ButtonState.Normal);
 			m_btn_timerDown.SetImage (m_content.Load<Texture2D> ("Images/Soundboard/timer_button_down_active.png"), GTButton.ButtonState.Active);
 			m_timerAnchorNode.AddChild (m_btn_timerDown);
 			m_btn_timerDown.DisabledColor = Color.DarkGray;
@@ -148,7 +148,7 @@ namespace CymeLia.Screens
 			for (int i = 0; i < m_numSounds; i++) {
 				GTButton t_button = new GTButton ();
 
-				t_button.SetImage (m_content.Load<Texture2D> ("Images/Soundboard/Buttons/" + names [i] + "_default.png"), GTButton.ButtonState.Default);
+				t_button.SetImage (m_content.Load<Texture2D> ("Images/Soundboard/Buttons/" + names [i] + "_default.png"), GTButton.ButtonState.Normal);
 				t_button.SetImage (m_content.Load<Texture2D> ("Images/Soundboard/Buttons/" + names [i] + "_active.png"), GTButton.ButtonState.Active);
 
 				t_button.Size = new Vector2 (77, 76);
@@ -333,12 +333,12 @@ namespace CymeLia.Screens
 			m_imgBackground.LocalScaleF = 1.2f;
 
 			obvazaLogo.Size = new Vector2(170, 48);
-			obvazaLogo.Anchor = Anchor.BotCenter;
+			obvazaLogo.Anchor = Anchor.TopCenter;
 			obvazaLogo.LocalPosition = new Vector3(BPGame.ScreenWidth/2, BPGame.ScreenHeight-77, 5);
 
 
 			m_imgBackgroundFrame.Size = new Vector2(BPGame.ScreenWidth, BPGame.ScreenHeight);
-			m_imgBackgroundFrame.Anchor = Anchor.BotCenter;
+			m_imgBackgroundFrame.Anchor = Anchor.TopCenter;
 			m_imgBackgroundFrame.Position = new Vector3(BPGame.ScreenWidth / 2, 0, 5);
 
 			m_imgBackgroundPanel.Size = new Vector2(650, 287);
@@ -369,11 +369,11 @@ namespace CymeLia.Screens
 			m_timerAnchorNode.LocalPosition += new Vector3 (200, 0, 0);
 
 			m_btn_timerUp.Size = new Vector2 (90, 80);
-			m_btn_timerUp.Anchor = Anchor.TopCenter;
+			m_btn_timerUp.Anchor = Anchor.BottomCenter;
 			m_btn_timerUp.LocalPosition = new Vector3(0, -40, 2);
 
 			m_btn_timerDown.Size = new Vector2 (90, 80);
-			m_btn_timerDown.Anchor = Anchor.BotCenter;
+			m_btn_timerDown.Anchor = Anchor.TopCenter;
 			m_btn_timerDown.LocalPosition = new Vector3(0, 40, 2);
 
 			m_timerLabel.Anchor = Anchor.Center;
@@ -395,7 +395,7 @@ namespace CymeLia.Screens
 			m_imgBackground.Position = new Vector3(BPGame.ScreenWidth / 2, BPGame.ScreenHeight / 2, 1);
 
 			obvazaLogo.Size = new Vector2(170, 48);
-			obvazaLogo.Anchor = Anchor.BotCenter;
+			obvazaLogo.Anchor = Anchor.TopCenter;
 			// Logo offset is multiplied by the same 0.75 as the logo's scale, so its gap from the
 			// bottom edge scales with it.
 			obvazaLogo.LocalPosition = new Vector3(BPGame.ScreenWidth/2, BPGame.ScreenHeight-77*0.75f, 5);
@@ -403,7 +403,7 @@ namespace CymeLia.Screens
 
 
 			m_imgBackgroundFrame.Size = new Vector2(BPGame.ScreenWidth, BPGame.ScreenHeight);
-			m_imgBackgroundFrame.Anchor = Anchor.BotCenter;
+			m_imgBackgroundFrame.Anchor = Anchor.TopCenter;
 			m_imgBackgroundFrame.Position = new Vector3(BPGame.ScreenWidth / 2, 0, 5);
 
 			m_imgBackgroundPanel.Size = new Vector2(650, 287);
@@ -438,15 +438,15 @@ namespace CymeLia.Screens
 			m_timerAnchorNode.LocalPosition += new Vector3 (150, 0, 0);
 
 			m_btn_timerUp.Size = new Vector2 (90, 80);
-			m_btn_timerUp.Anchor = Anchor.TopCenter;
+			m_btn_timerUp.Anchor = Anchor.BottomCenter;
 			m_btn_timerUp.LocalPosition = new Vector3 (0, -40, 2);
 
 			m_btn_timerDown.Size = new Vector2 (90, 80);
-			m_btn_timerDown.Anchor = Anchor.BotCenter;
+			m_btn_timerDown.Anchor = Anchor.TopCenter;
 			m_btn_timerDown.LocalPosition = new Vector3 (0, 40, 2);
 
 			// On phones the label is right-anchored and keeps the Arial24 font.
-			m_timerLabel.Anchor = Anchor.RightCenter;
+			m_timerLabel.Anchor = Anchor.CenterRight;
 			m_timerLabel.LocalPosition = new Vector3 (10, 17, 2);
 		}
 	}

@@ -65,7 +65,7 @@ namespace CymeLia.Screens
 			AddChild (m_timerBackground);
 
 			m_btnBack = new GTButton ();
-			m_btnBack.SetImage (m_content.Load<Texture2D> ("Images/Soundboard/cancel_button_default.png"), GTButton.ButtonState.Default);
+			m_btnBack.SetImage (m_content.Load<Texture2D> ("Images/Soundboard/cancel_button_default.png"), GTButton.ButtonState.Normal);
 			m_btnBack.SetImage (m_content.Load<Texture2D> ("Images/Soundboard/cancel_button_active.png"), GTButton.ButtonState.Active);
 
 			m_btnBack.Size = new Vector2 (191, 56);

@@ -45,10 +45,10 @@ namespace CymeLia.Screens
 
 			// button next
 			GTButton btnOk = new GTButton();
-			btnOk.SetImage(m_content.Load<Texture2D>("Images/tick_button_default.png"), GTButton.ButtonState.Default);
-			btnOk.SetImage(m_content.Load<Texture2D>("Images/tick_button_active.png"), GTButton.ButtonState.Selected);
+			btnOk.SetImage(m_content.Load<Texture2D>("Images/tick_button_default.png"), GTButton.ButtonState.Normal);
+			btnOk.SetImage(m_content.Load<Texture2D>("Images/tick_button_active.png"), GTButton.ButtonState.Active);
 			btnOk.Size = new Vector2(135, 130);
-			btnOk.Anchor = Anchor.BOTTOM | Anchor.LEFT;
+			btnOk.Anchor = Anchor.BottomLeft;
 			// Anchored bottom-left, 10 units in from the left and from the bottom edge; z = 2
 			// draws it above the background.
 			btnOk.Position = new Vector3(10, BPGame.ScreenHeight - 10, 2);
