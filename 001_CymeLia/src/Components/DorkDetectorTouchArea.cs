@@ -31,7 +31,8 @@ namespace CymeLia.Components
             {
                 if (loc.State == TouchLocationState.Moved || loc.State == TouchLocationState.Pressed)
                 {
-                    if (this.Bounds.Contains((int)loc.Position.X, (int)loc.Position.Y))
+                    Vector2 position = loc.Position * (1f / GTDeviceInfo.Scale);
+                    if (this.Bounds.Contains((int)position.X, (int)position.Y))
                     {
                         touches++;
                     }
