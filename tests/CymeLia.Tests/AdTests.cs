@@ -16,7 +16,7 @@ namespace CymeLia.Tests
 		[InlineData("ftp://ads.example/offer", 4, "0", "http://www.comics.example")]
 		public void ShowsTheServedAdOrTheBuiltInOneWhenTheAnswerIsRefused(string p_servedLink, int p_shownWidth, string p_clickedId, string p_clickedLink)
 		{
-			using TestGame game = new TestGame();
+			TestGame game = new TestGame();
 			string image = Path.Combine(Path.GetTempPath(), "cymelia-ad.png");
 			using (FileStream file = File.Create(image))
 			{

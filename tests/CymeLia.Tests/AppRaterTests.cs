@@ -10,7 +10,7 @@ namespace CymeLia.Tests
 		[Fact]
 		public void ShowsFromTheFifthReturnUnlessRatedOrARemindDateLiesAhead()
 		{
-			using TestGame game = new TestGame(p_rated: false);
+			TestGame game = new TestGame(p_rated: false);
 			for (int i = 0; i < 4; i++)
 			{
 				Assert.False(ScreenAppRater.ShouldDisplay());
@@ -30,7 +30,7 @@ namespace CymeLia.Tests
 		[InlineData("m_btnNever", "never", true, false)]
 		public void EachButtonStoresItsChoice(string p_button, string p_action, bool p_rated, bool p_remindAhead)
 		{
-			using TestGame game = new TestGame(p_rated: false);
+			TestGame game = new TestGame(p_rated: false);
 			TestGame.Preferences.Edit().PutInt("AppRaterNumActions", 4).Commit();
 			game.Run(3.1);
 			Assert.IsType<ScreenAppRater>(game.Top);

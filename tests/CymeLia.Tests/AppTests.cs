@@ -10,7 +10,7 @@ namespace CymeLia.Tests
 		[Fact]
 		public void StartsWithTheSplashThenTheMenuUnderTheAd()
 		{
-			using TestGame game = new TestGame();
+			TestGame game = new TestGame();
 			Assert.IsType<SplashScreen>(game.Top);
 			game.Run(2.9);
 			Assert.IsType<SplashScreen>(game.Top);
@@ -28,7 +28,7 @@ namespace CymeLia.Tests
 		[InlineData("m_btnEyeFright", typeof(ScreenEyeFright), "Eye Fright", "btn_back")]
 		public void EachPrankButtonOpensItsScreenAndBackReturns(string p_button, Type p_screen, string p_name, string p_back)
 		{
-			using TestGame game = TestGame.AtMenu();
+			TestGame game = TestGame.AtMenu();
 			game.Tap(p_button);
 			Assert.IsType(p_screen, game.Top);
 			Assert.Contains("Flurry: PrankStarted prank_name=" + p_name + Environment.NewLine, game.Log);

@@ -27,7 +27,7 @@ namespace CymeLia.Tests
 		public void LyingFlatUnderAFingerSoundsTheAlarmWhichClosesAfterFiveSeconds()
 		{
 			Environment.SetEnvironmentVariable("ANDROID_ACCELEROMETER", "0,0.5,9.8");
-			using TestGame game = StartScanner();
+			TestGame game = StartScanner();
 			Main main = (Main)Game.Activity;
 			SensorManager sensors = (SensorManager)main.GetSystemService(Context.SensorService);
 			sensors.RegisterListener(main, sensors.GetDefaultSensor(SensorType.Accelerometer), SensorDelay.Game);
@@ -53,7 +53,7 @@ namespace CymeLia.Tests
 		[Fact]
 		public void AReadingAboveTheThresholdStartsTheHoldAgainAndLiftingTheFingerDoesNot()
 		{
-			using TestGame game = StartScanner();
+			TestGame game = StartScanner();
 			GTInput.Acceleration = new Vector2(0, 0.05f);
 			game.Press(s_finger);
 			game.Run(2);
@@ -74,7 +74,7 @@ namespace CymeLia.Tests
 		[Fact]
 		public void WithoutStartNoHoldCounts()
 		{
-			using TestGame game = TestGame.AtMenu();
+			TestGame game = TestGame.AtMenu();
 			game.Tap("m_btnFartFinder");
 			GTInput.Acceleration = new Vector2(0, 0.05f);
 			game.Press(s_finger);

@@ -4,7 +4,6 @@ using System.IO;
 using System.Reflection;
 
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input.Touch;
 
 using Android.Content;
@@ -19,11 +18,14 @@ namespace CymeLia.Tests
 	/// <summary>
 	/// BPGame as Main starts it, with time stepped by the test and the finger put on the
 	/// touchscreen stand-in. Each game has fresh preferences and its own record of what the
-	/// stand-ins printed.
+	/// stand-ins printed. Games are neither disposed nor
+	/// finalized: SDL's shutdown can hang under Xvfb.
 	/// </summary>
 	public class TestGame : BPGame
 	{
 		public const double Frame = 1.0 / 60;
+
+		private static List<TestGame> s_games = new List<TestGame>();
 
 		private StringWriter m_log = new StringWriter();
 		private TimeSpan m_total;
@@ -40,17 +42,7 @@ namespace CymeLia.Tests
 				Preferences.Edit().PutBoolean("AppRaterHasRated", true).Commit();
 			}
 			RunOneFrame();
-		}
-
-		/// <summary>
-		/// MonoGame shuts its sound system down with the game but keeps it marked as started; it is
-		/// marked as not started so that the next game starts it again.
-		/// </summary>
-		protected override void Dispose(bool p_disposing)
-		{
-			base.Dispose(p_disposing);
-			FieldInfo state = typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static);
-			state.SetValue(null, Enum.ToObject(state.FieldType, 0));
+			s_games.Add(this);
 		}
 
 		public static ISharedPreferences Preferences

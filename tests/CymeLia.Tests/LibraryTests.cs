@@ -73,7 +73,7 @@ namespace CymeLia.Tests
 		[Fact]
 		public void InputClicksTheTopmostPressedElementOnlyWhenReleasedOnItAndSkipsDisabledNodes()
 		{
-			using TestGame game = new TestGame();
+			TestGame game = new TestGame();
 			List<string> clicks = new List<string>();
 			GTNode root = new GTNode();
 			GTButton low = Button(root, 0, 0, 1, clicks, "low");
@@ -172,7 +172,7 @@ namespace CymeLia.Tests
 		[Fact]
 		public void ScreensUpdateFromTheTopAndDrawFromBelowDownToTheFirstThatBlocks()
 		{
-			using TestGame game = new TestGame();
+			TestGame game = new TestGame();
 			List<string> calls = new List<string>();
 			GTScreenManager manager = new GTScreenManager();
 			manager.PushScreen(new Screen(game, "bottom", true, true, calls));

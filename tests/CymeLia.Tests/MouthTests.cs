@@ -18,7 +18,7 @@ namespace CymeLia.Tests
 			string speech = Path.Combine(Path.GetTempPath(), "cymelia-speech.wav");
 			WriteLoudWave(speech, 8000, 0.8);
 			Environment.SetEnvironmentVariable("ANDROID_MICROPHONE", speech);
-			using TestGame game = TestGame.AtMenu();
+			TestGame game = TestGame.AtMenu();
 			game.Tap("m_btnObvazaBigmouth");
 			game.Tap("btn_start");
 			Environment.SetEnvironmentVariable("ANDROID_MICROPHONE", null);

@@ -22,7 +22,7 @@ namespace CymeLia.Tests
 		[Fact]
 		public void SoundboardPlaysAtOnceWithNoDelay()
 		{
-			using TestGame game = TestGame.AtMenu();
+			TestGame game = TestGame.AtMenu();
 			game.Tap("m_btnSuperSoundboard");
 			TapChild(game, "m_buttonAnchorNode", 0);
 			Assert.IsType<ScreenSoundboard>(game.Top);
@@ -32,7 +32,7 @@ namespace CymeLia.Tests
 		[Fact]
 		public void SoundboardArrowsStepTheDelayFromZeroToSixtyEachDisabledAtItsBound()
 		{
-			using TestGame game = TestGame.AtMenu();
+			TestGame game = TestGame.AtMenu();
 			game.Tap("m_btnSuperSoundboard");
 			GTLabel label = (GTLabel)game.Node("m_timerLabel");
 			GTButton up = (GTButton)game.Node("m_btn_timerUp");
@@ -57,7 +57,7 @@ namespace CymeLia.Tests
 		[Fact]
 		public void SoundboardCountdownShowsTheSecondsLeftPlaysEveryDelayAndStopsOnCancel()
 		{
-			using TestGame game = TestGame.AtMenu();
+			TestGame game = TestGame.AtMenu();
 			game.Tap("m_btnSuperSoundboard");
 			game.Tap("m_btn_timerUp");
 			TapChild(game, "m_buttonAnchorNode", 3);
@@ -83,7 +83,7 @@ namespace CymeLia.Tests
 		[Fact]
 		public void DorkDetectorVerdictAfterThreeSecondsCoolWithTheScrewOffDorkWithItOn()
 		{
-			using TestGame game = TestGame.AtMenu();
+			TestGame game = TestGame.AtMenu();
 			game.Tap("m_btnDorkDetector");
 			Vector2 pad = game.Node("m_touchArea").Bounds.Center.ToVector2();
 			game.Press(pad);
@@ -107,7 +107,7 @@ namespace CymeLia.Tests
 		[Fact]
 		public void DorkDetectorLiftingEarlyEmptiesTheMeter()
 		{
-			using TestGame game = TestGame.AtMenu();
+			TestGame game = TestGame.AtMenu();
 			game.Tap("m_btnDorkDetector");
 			Vector2 pad = game.Node("m_touchArea").Bounds.Center.ToVector2();
 			game.Press(pad);
@@ -122,7 +122,7 @@ namespace CymeLia.Tests
 		[Fact]
 		public void DorkDetectorPadFollowsTheFingerOnAScaledDisplay()
 		{
-			using TestGame game = new TestGame(720, 1280, 1.5f);
+			TestGame game = new TestGame(720, 1280, 1.5f);
 			game.Run(3.1);
 			game.Tap(game.Node("m_adFrame").Children[0].Bounds.Center.ToVector2());
 			game.Tap("m_btnDorkDetector");
@@ -136,7 +136,7 @@ namespace CymeLia.Tests
 		[Fact]
 		public void EyeFrightAnswersTurnThePagesTheThirdMovesOnAndTheScareClosesToPageOne()
 		{
-			using TestGame game = TestGame.AtMenu();
+			TestGame game = TestGame.AtMenu();
 			game.Tap("m_btnEyeFright");
 			GTImage[] pages = (GTImage[])TestGame.Field(game.Top, "m_tests");
 			game.Tap(pages[0].Children[1].Bounds.Center.ToVector2());
@@ -162,7 +162,7 @@ namespace CymeLia.Tests
 		[Fact]
 		public void BigmouthArrowsWrapTheCharactersTheLogoFollowsAndTheTickOpensTheChosenOne()
 		{
-			using TestGame game = TestGame.AtMenu();
+			TestGame game = TestGame.AtMenu();
 			game.Tap("m_btnObvazaBigmouth");
 			GTImage logo = (GTImage)game.Node("m_imgLogo");
 			GTImage board = (GTImage)game.Node("m_imgBackgroundBottom");
