@@ -133,9 +133,9 @@ namespace CymeLia.Tests
 		/// <summary>
 		/// Past the splash screen and the ad over the menu.
 		/// </summary>
-		public static TestGame AtMenu()
+		public static TestGame AtMenu(int p_width = 480, int p_height = 800, float p_scale = 1f)
 		{
-			TestGame game = new TestGame();
+			TestGame game = new TestGame(p_width, p_height, p_scale);
 			game.Run(3.1);
 			game.Tap(game.Node("m_adFrame").Children[0].Bounds.Center.ToVector2());
 			return game;

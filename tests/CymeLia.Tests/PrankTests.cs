@@ -122,9 +122,7 @@ namespace CymeLia.Tests
 		[Fact]
 		public void DorkDetectorPadFollowsTheFingerOnAScaledDisplay()
 		{
-			TestGame game = new TestGame(720, 1280, 1.5f);
-			game.Run(3.1);
-			game.Tap(game.Node("m_adFrame").Children[0].Bounds.Center.ToVector2());
+			TestGame game = TestGame.AtMenu(720, 1280, 1.5f);
 			game.Tap("m_btnDorkDetector");
 			Rectangle pad = game.Node("m_touchArea").Bounds;
 			Vector2 lowerPart = new Vector2(pad.Center.X, pad.Bottom - 20);
