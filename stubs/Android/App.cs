@@ -63,7 +63,7 @@ namespace Android.App
 		/// </summary>
 		public void SetContentView(GameWindow p_view)
 		{
-			Touchscreen.Attach(p_view);
+			Touchscreen.Attach();
 			ContentViewSet.Set();
 		}
 

@@ -21,7 +21,7 @@ namespace Android.Views
 		/// <summary>
 		/// Joins the touchscreen to the game that owns the window.
 		/// </summary>
-		internal static void Attach(GameWindow p_window)
+		internal static void Attach()
 		{
 			Game game = (Game)typeof(Game).GetProperty("Instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 			game.Components.Add(new Touchscreen(game));

@@ -48,11 +48,10 @@ namespace Android.Views
 			get { return m_height; }
 		}
 
-		public void GetMetrics(DisplayMetrics p_metrics)
-		{
-			p_metrics.WidthPixels = m_width;
-			p_metrics.HeightPixels = m_height;
-		}
+		/// <summary>
+		/// The caller reads nothing back; Width and Height give the size.
+		/// </summary>
+		public void GetMetrics(DisplayMetrics p_metrics) { }
 	}
 
 	/// <summary>
@@ -79,8 +78,6 @@ namespace Android.Util
 {
 	public class DisplayMetrics
 	{
-		public int WidthPixels { get; set; }
-		public int HeightPixels { get; set; }
 	}
 }
 
