@@ -43,7 +43,7 @@ namespace CymeLia.Tests
 			game.Tap("m_ad");
 			Assert.Contains("Flurry: AdClicked ad_id=" + p_clickedId + "\n", game.Log);
 			Assert.Contains("Browser: Intent { act=android.intent.action.VIEW dat=" + p_clickedLink + " }", game.Log);
-			game.Tap(game.Node("m_adFrame").Children[0].Bounds.Center.ToVector2());
+			game.CloseAd();
 			Assert.IsType<ScreenMenu>(game.Top);
 		}
 	}

@@ -16,7 +16,7 @@ namespace CymeLia.Tests
 			Assert.IsType<SplashScreen>(game.Top);
 			game.Run(0.2);
 			Assert.Collection(game.Screens, s => Assert.IsType<ScreenAd>(s), s => Assert.IsType<ScreenMenu>(s));
-			game.Tap(game.Node("m_adFrame").Children[0].Bounds.Center.ToVector2());
+			game.CloseAd();
 			Assert.IsType<ScreenMenu>(Assert.Single(game.Screens));
 		}
 

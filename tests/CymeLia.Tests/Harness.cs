@@ -137,8 +137,13 @@ namespace CymeLia.Tests
 		{
 			TestGame game = new TestGame(p_width, p_height, p_scale);
 			game.Run(3.1);
-			game.Tap(game.Node("m_adFrame").Children[0].Bounds.Center.ToVector2());
+			game.CloseAd();
 			return game;
+		}
+
+		public void CloseAd()
+		{
+			Tap(Node("m_adFrame").Children[0].Bounds.Center.ToVector2());
 		}
 	}
 }

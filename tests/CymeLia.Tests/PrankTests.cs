@@ -80,12 +80,17 @@ namespace CymeLia.Tests
 			return p_game.Node("m_bar").Children.Count(b => b.Enabled && b.Size.X == 19);
 		}
 
+		private static Vector2 OpenDorkDetector(TestGame p_game)
+		{
+			p_game.Tap("m_btnDorkDetector");
+			return p_game.Node("m_touchArea").Bounds.Center.ToVector2();
+		}
+
 		[Fact]
 		public void DorkDetectorVerdictAfterThreeSecondsCoolWithTheScrewOffDorkWithItOn()
 		{
 			TestGame game = TestGame.AtMenu();
-			game.Tap("m_btnDorkDetector");
-			Vector2 pad = game.Node("m_touchArea").Bounds.Center.ToVector2();
+			Vector2 pad = OpenDorkDetector(game);
 			game.Press(pad);
 			game.Run(3);
 			Assert.Equal(23, BarsLit(game));
@@ -108,8 +113,7 @@ namespace CymeLia.Tests
 		public void DorkDetectorLiftingEarlyEmptiesTheMeter()
 		{
 			TestGame game = TestGame.AtMenu();
-			game.Tap("m_btnDorkDetector");
-			Vector2 pad = game.Node("m_touchArea").Bounds.Center.ToVector2();
+			Vector2 pad = OpenDorkDetector(game);
 			game.Press(pad);
 			game.Run(1.5);
 			Assert.InRange(BarsLit(game), 10, 13);
