@@ -14,9 +14,9 @@ namespace DraviRia.Utils
 		{
 			Vector2 vector = p_end - p_start;
 			float rotation = (float)Math.Atan2((double)vector.Y, (double)vector.X);
-			// The origin is half the width down the texture, so the line is centred on the
+			// The origin is half the texture's height down, so the line is centred on the
 			// start-to-end path.
-			p_spriteBatch.Draw(p_texture, new Rectangle((int)p_start.X, (int)p_start.Y - p_width / 2, (int)vector.Length(), p_width), null, p_color, rotation, new Vector2(0f, (float)(p_width / 2)), SpriteEffects.None, 0f);
+			p_spriteBatch.Draw(p_texture, new Rectangle((int)p_start.X, (int)p_start.Y, (int)vector.Length(), p_width), null, p_color, rotation, new Vector2(0f, p_texture.Height / 2f), SpriteEffects.None, 0f);
 		}
 	}
 }

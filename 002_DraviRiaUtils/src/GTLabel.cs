@@ -66,8 +66,8 @@ namespace DraviRia.Utils
 			{
 				return;
 			}
-			// Drawing text with a null font is not guarded here; only UpdateSize checks for one.
-			if (m_text != null && m_text != string.Empty)
+			// As in UpdateSize, a label with no font draws no text.
+			if (m_font != null && m_text != null && m_text != string.Empty)
 			{
 				p_spriteBatch.DrawString(m_font, m_text, new Vector2((float)Bounds.Left, (float)Bounds.Top), m_tint);
 			}

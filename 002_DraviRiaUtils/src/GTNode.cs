@@ -83,11 +83,11 @@ namespace DraviRia.Utils
 			}
 			set
 			{
-				// The old rotation is removed from the right side and the new one added back,
-				// leaving scale and translation as they were.
-				Matrix matrix = m_localTransform * Matrix.Invert(Matrix.CreateFromQuaternion(m_localRotation));
+				// The translation and the old rotation are taken off the right side, and the new
+				// rotation and the translation put back, leaving scale and translation as they were.
+				Matrix matrix = m_localTransform * Matrix.CreateTranslation(-m_localPosition) * Matrix.Invert(Matrix.CreateFromQuaternion(m_localRotation));
 				m_localRotation = value;
-				m_localTransform = matrix * Matrix.CreateFromQuaternion(m_localRotation);
+				m_localTransform = matrix * Matrix.CreateFromQuaternion(m_localRotation) * Matrix.CreateTranslation(m_localPosition);
 			}
 		}
 		
@@ -99,9 +99,9 @@ namespace DraviRia.Utils
 			}
 			set
 			{
-				// Scale is taken off the right side and applied on the left, so its order in the
-				// matrix differs from rotation's.
-				Matrix matrix = m_localTransform * Matrix.Invert(Matrix.CreateScale(m_localScale));
+				// Scale is the first factor of the matrix, so it is taken off and applied on the
+				// left, leaving rotation and translation as they were.
+				Matrix matrix = Matrix.Invert(Matrix.CreateScale(m_localScale)) * m_localTransform;
 				m_localScale = value;
 				m_localTransform = Matrix.CreateScale(m_localScale) * matrix;
 			}
@@ -286,9 +286,9 @@ namespace DraviRia.Utils
 				if (m_parentNode != null)
 				{
 					Vector3 vector2 = m_parentNode.Scale;
-					m_localScale.X = vector.X / vector2.X;
-					m_localScale.Y = vector.Y / vector2.Y;
-					m_localScale.Z = vector.Z / vector2.Z;
+					vector.X = value.X / vector2.X;
+					vector.Y = value.Y / vector2.Y;
+					vector.Z = value.Z / vector2.Z;
 				}
 				LocalScale = vector;
 			}
@@ -311,9 +311,13 @@ namespace DraviRia.Utils
 			set
 			{
 				// AddChild sets Parent in turn; the Contains check in AddChild stops the two from
-				// calling each other forever.
+				// calling each other forever, and only that inner call goes on below.
 				m_parentNode = value;
-				m_parentNode.AddChild(this);
+				if (!m_parentNode.m_childNodes.Contains(this))
+				{
+					m_parentNode.AddChild(this);
+					return;
+				}
 				// The parent's world matrix is taken out of the local matrix so the node keeps its
 				// world place on attach.
 				m_localTransform *= Matrix.Invert(m_parentNode.WorldTransformMatrix);

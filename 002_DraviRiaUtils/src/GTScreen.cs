@@ -55,12 +55,14 @@ namespace DraviRia.Utils
 		}
 		
 		/// <summary>
-		/// After End the content manager is disposed and the screen can't load again.
+		/// After End the content manager and the sprite batch are disposed and the screen can't load
+		/// or draw again.
 		/// </summary>
 		public virtual void End()
 		{
 			m_content.Unload();
 			m_content.Dispose();
+			m_spriteBatch.Dispose();
 		}
 		
 		public virtual void Resume()

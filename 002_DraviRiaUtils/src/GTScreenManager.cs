@@ -66,7 +66,8 @@ namespace DraviRia.Utils
 		
 		public void ReplaceScreen(GTScreen p_screen)
 		{
-			this.PopScreen();
+			// The screen beneath is covered again at once, so it is not resumed.
+			m_screens.Pop().End();
 			this.PushScreen(p_screen);
 		}
 	}

@@ -33,6 +33,27 @@ namespace CymeLia.Tests
 			Assert.Same(parent, placed.Parent);
 			Assert.Equal(new Vector3(30, 30, 0), placed.Position);
 			Assert.Equal(Vector3.One, placed.Scale);
+
+			GTNode direct = new GTNode();
+			direct.Position = new Vector3(30, 30, 0);
+			direct.Parent = parent;
+			Assert.Contains(direct, parent.Children);
+			Assert.Equal(new Vector3(30, 30, 0), direct.Position);
+			direct.Scale = new Vector3(3, 3, 1);
+			Assert.Equal(new Vector3(3, 3, 1), direct.Scale);
+
+			GTNode group = new GTNode();
+			group.Position = new Vector3(100, 0, 0);
+			GTNode member = new GTNode();
+			group.AddChild(member);
+			member.LocalPosition = new Vector3(10, 0, 0);
+			group.LocalScaleF = 2f;
+			group.LocalScaleF = 4f;
+			Assert.Equal(new Vector3(140, 0, 0), member.Position);
+			group.LocalScaleF = 1f;
+			group.LocalRotation = Quaternion.CreateFromAxisAngle(Vector3.UnitZ, MathHelper.PiOver2);
+			Assert.Equal(100f, member.Position.X, 3);
+			Assert.Equal(10f, member.Position.Y, 3);
 		}
 
 		[Theory]
@@ -186,6 +207,12 @@ namespace CymeLia.Tests
 			manager.Update(new GameTime());
 			manager.Draw(new GameTime());
 			Assert.Equal(new[] { "resume middle", "update middle", "draw bottom", "draw middle" }, calls);
+			calls.Clear();
+			manager.PopScreen();
+			manager.ReplaceScreen(new Screen(game, "only", true, true, calls));
+			manager.Update(new GameTime());
+			manager.Draw(new GameTime());
+			Assert.Equal(new[] { "resume bottom", "update only", "draw only" }, calls);
 		}
 	}
 }
