@@ -14,6 +14,7 @@ namespace CymeLia
 			private GTImage m_gnasher;
 			private Texture2D[] m_frames = new Texture2D[3];
 			private SoundEffect m_sndGnasher;
+			private SoundEffectInstance m_gnasherInstance;
 			/// <summary>
 			/// Values are 1-based frame numbers into m_frames, so each is reduced by one on lookup;
 			/// they must stay within 1..3.
@@ -56,7 +57,7 @@ namespace CymeLia
 				m_frames[1] = m_content.Load<Texture2D>( "Images/EyeFright/frame2.png" );
 				m_frames[2] = m_content.Load<Texture2D>( "Images/EyeFright/frame3.png" );
 
-				SoundEffectInstance gnasherInstance = m_sndGnasher.CreateInstance();
+				m_gnasherInstance = m_sndGnasher.CreateInstance();
 
 				m_background = new GTImage( m_content.Load<Texture2D>( "Images/tile.jpg" ) );
 				m_background.Size = new Vector2( BPGame.ScreenWidth, BPGame.ScreenHeight );
@@ -80,11 +81,17 @@ namespace CymeLia
 					m_gnasher.LocalScaleF = 0.75f;
 				}
 
-				gnasherInstance.Play();
+				m_gnasherInstance.Play();
 			}
 
 			public override void Initialize()
 			{
+			}
+
+			public override void End()
+			{
+				base.End();
+				m_gnasherInstance.Dispose();
 			}
 
 			public override void Update( GameTime gameTime )

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 
 using Microsoft.Xna.Framework.Graphics;
 
@@ -11,6 +12,18 @@ namespace CymeLia.Tests
 {
 	public class AdTests
 	{
+		/// <summary>
+		/// Frames until the ad screen has its answer and shows an ad.
+		/// </summary>
+		private static void WaitForAd(TestGame p_game)
+		{
+			for (int i = 0; i < 500 && !p_game.Node("m_ad").Enabled; i++)
+			{
+				Thread.Sleep(10);
+				p_game.Step();
+			}
+		}
+
 		[Theory]
 		[InlineData("http://ads.example/offer", 30, "42", "http://ads.example/offer")]
 		[InlineData("ftp://ads.example/offer", 4, "0", "http://www.comics.example")]
@@ -32,6 +45,7 @@ namespace CymeLia.Tests
 			try
 			{
 				game.Run(3.1);
+				WaitForAd(game);
 			}
 			finally
 			{
@@ -45,6 +59,30 @@ namespace CymeLia.Tests
 			Assert.Contains("Browser: Intent { act=android.intent.action.VIEW dat=" + p_clickedLink + " }", game.Log);
 			game.CloseAd();
 			Assert.IsType<ScreenMenu>(game.Top);
+		}
+
+		[Fact]
+		public void WhileTheServerKeepsItsAnswerTheGameRunsOnAndTheBuiltInAdComesWhenItFails()
+		{
+			TestGame game = new TestGame();
+			TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+			server.Start();
+			IWebProxy proxy = WebRequest.DefaultWebProxy;
+			WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port);
+			try
+			{
+				game.Run(3.2);
+				Assert.IsType<ScreenAd>(game.Top);
+				Assert.False(game.Node("m_ad").Enabled);
+				server.AcceptTcpClient().Close();
+				WaitForAd(game);
+			}
+			finally
+			{
+				WebRequest.DefaultWebProxy = proxy;
+				server.Stop();
+			}
+			Assert.Equal(4, ((Texture2D)TestGame.Field(game.Top, "m_adImage")).Width);
 		}
 	}
 }

@@ -26,6 +26,7 @@ namespace CymeLia.Tests
 		public const double Frame = 1.0 / 60;
 
 		private static List<TestGame> s_games = new List<TestGame>();
+		private static MethodInfo s_runQueued = typeof(Game).Assembly.GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Static);
 
 		private StringWriter m_log = new StringWriter();
 		private TimeSpan m_total;
@@ -70,6 +71,8 @@ namespace CymeLia.Tests
 			m_total += TimeSpan.FromSeconds(p_seconds);
 			Update(new GameTime(m_total, TimeSpan.FromSeconds(p_seconds)));
 			Draw(new GameTime(m_total, TimeSpan.FromSeconds(p_seconds)));
+			// As the game loop does after each frame: what other threads asked of the device.
+			s_runQueued.Invoke(null, null);
 		}
 
 		/// <summary>

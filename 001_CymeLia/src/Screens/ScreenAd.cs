@@ -19,6 +19,7 @@ using System.Json;
 
 using System.Net;
 using System.IO;
+using System.Threading.Tasks;
 
 namespace CymeLia.Screens
 {
@@ -37,6 +38,7 @@ namespace CymeLia.Screens
         private Texture2D m_adImage;
         private string m_adLink;
         private int m_adId;
+        private Task<bool> m_adRequest;
 
         public ScreenAd(ContentManager p_content, GraphicsDevice p_device) : base(p_content,p_device)
 		{
@@ -52,14 +54,10 @@ namespace CymeLia.Screens
 
         public override void LoadContent()
         {
+            // The ad is asked for off the game thread, so a slow server does not stop the game;
+            // Update shows it, or the built-in one, once the request has ended.
+            m_adRequest = Task.Run(() => GetAdDynamically());
 
-            if( !GetAdDynamically() ) {
-                m_adLink = "http://www.comics.example";
-                m_adImage = m_content.Load<Texture2D>("Images/Menu/" + "Ad/iprank_dandy.png");
-                m_adId = 0;
-            }
-
- 
 
             m_background = new GTImage(m_content.Load<Texture2D>("Images/" + "tile.jpg"));
             m_background.Size = new Vector2(BPGame.ScreenWidth, BPGame.ScreenHeight);
@@ -69,7 +67,7 @@ namespace CymeLia.Screens
 
 
             m_ad = new GTButton();
-            m_ad.SetImage(m_adImage, GTButton.ButtonState.Normal);
+            m_ad.Enabled = false;
             m_ad.HighlightColor = Color.White;
             m_ad.Size = new Vector2(510,717);
             m_ad.Anchor = Anchor.Center;
@@ -109,6 +107,29 @@ namespace CymeLia.Screens
 
         public override void Initialize()
 		{
+        }
+
+        public override void Update(GameTime gameTime)
+        {
+            if (m_adRequest != null && m_adRequest.IsCompleted)
+            {
+                if( !m_adRequest.Result ) {
+                    m_adLink = "http://www.comics.example";
+                    m_adImage = m_content.Load<Texture2D>("Images/Menu/" + "Ad/iprank_dandy.png");
+                    m_adId = 0;
+                }
+                m_ad.SetImage(m_adImage, GTButton.ButtonState.Normal);
+                m_ad.Enabled = true;
+                m_adRequest = null;
+            }
+        }
+
+        public override void End()
+        {
+            base.End();
+            // A served ad's texture is not the content manager's, so it is disposed here.
+            if (m_adImage != null)
+                m_adImage.Dispose();
         }
 
 

@@ -84,8 +84,9 @@ namespace CymeLia.Screens
             if (m_timePassed > 5)
             {
                 // The alarm loops, so it must be stopped explicitly before popping, or it would
-                // keep playing.
+                // keep playing; its voice is then let go.
                 m_sndAlarm.Stop();
+                m_sndAlarm.Dispose();
                 m_screenManager.PopScreen();
             }
         }

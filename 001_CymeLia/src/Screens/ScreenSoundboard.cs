@@ -190,6 +190,7 @@ namespace CymeLia.Screens
 				foreach (SoundEffectInstance t_instance in t_list) {
 					if (t_instance.State != SoundState.Playing) {
 						m_instances.Remove (t_instance);
+						t_instance.Dispose ();
 					}
 				}
 			}

@@ -126,8 +126,10 @@ namespace CymeLia.Screens
 		{
 			m_sndBack.Play ();
 
-			// Stops the instance before popping so the sound does not outlive the overlay.
+			// Stops and lets go of the instance before popping so the sound does not outlive the
+			// overlay.
 			m_instance.Stop ();
+			m_instance.Dispose ();
 			m_screenManager.PopScreen ();
 		}
 	}
