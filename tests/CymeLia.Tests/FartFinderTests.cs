@@ -72,6 +72,17 @@ namespace CymeLia.Tests
 		}
 
 		[Fact]
+		public void TheTutorialOpensAndItsTickReturnsToTheScanner()
+		{
+			TestGame game = TestGame.AtMenu();
+			game.Tap("m_btnFartFinder");
+			game.Tap("btn_tutorial");
+			Assert.IsType<TutorialFartFinder>(game.Top);
+			game.Tap(game.Top.Children[1].Bounds.Center.ToVector2());
+			Assert.IsType<ScreenFartFinder>(game.Top);
+		}
+
+		[Fact]
 		public void WithoutStartNoHoldCounts()
 		{
 			TestGame game = TestGame.AtMenu();
