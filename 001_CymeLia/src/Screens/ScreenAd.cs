@@ -122,6 +122,7 @@ namespace CymeLia.Screens
                 m_ad.Enabled = true;
                 m_adRequest = null;
             }
+            base.Update(gameTime);
         }
 
         public override void End()
