@@ -174,8 +174,8 @@ namespace DraviRia.Utils
 			{
 				// Text is centred on the world position plus half the scale, not on Bounds, so
 				// Width, Height and Anchor do not move it.
-				Vector2 vector = Font.MeasureString(Text);
-				p_spriteBatch.DrawString(Font, Text, new Vector2(Position.X + Scale.X / 2f - vector.X / 2f, Position.Y + Scale.Y / 2f - vector.Y / 2f), Color.Red);
+				Vector2 textSize = Font.MeasureString(Text);
+				p_spriteBatch.DrawString(Font, Text, new Vector2(Position.X + Scale.X / 2f - textSize.X / 2f, Position.Y + Scale.Y / 2f - textSize.Y / 2f), Color.Red);
 			}
 		}
 		

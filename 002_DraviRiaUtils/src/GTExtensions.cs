@@ -28,7 +28,7 @@ namespace DraviRia.Utils
 		/// </summary>
 		public static float Lerp(float min, float max, double factor)
 		{
-			return (float)(min + factor * (double)(max - min));
+			return (float)(min + factor * (max - min));
 		}
 	}
 }

@@ -60,19 +60,19 @@ namespace DraviRia.Utils
 			{
 				// Panel coordinates are divided by the device scale; a scale of 2 maps panel point
 				// 400 to 200.
-				Vector2 vector = touchLocation.Position * (1f / GTDeviceInfo.Scale);
+				Vector2 position = touchLocation.Position * (1f / GTDeviceInfo.Scale);
 				if (touchLocation.State == TouchLocationState.Pressed)
 				{
-					List<IClickable> list = new List<IClickable>();
-					GTInput.ProcessNodes(ref list, p_root, vector);
+					List<IClickable> hits = new List<IClickable>();
+					GTInput.ProcessNodes(ref hits, p_root, position);
 					// Highest Layer first, so the topmost hit element takes the press.
-					list.Sort(delegate(IClickable a, IClickable b)
+					hits.Sort(delegate(IClickable a, IClickable b)
 					{
 						return b.Layer.CompareTo(a.Layer);
 					});
-					if (list.Count > 0)
+					if (hits.Count > 0)
 					{
-						m_selectedElement = list[0];
+						m_selectedElement = hits[0];
 						m_selectedElement.OnTouchDown();
 					}
 				}
@@ -84,30 +84,30 @@ namespace DraviRia.Utils
 						// lifted elsewhere.
 						m_selectedElement.OnTouchUp();
 					}
-					List<IClickable> list2 = new List<IClickable>();
-					GTInput.ProcessNodes(ref list2, p_root, vector);
-					list2.Sort(delegate(IClickable a, IClickable b)
+					List<IClickable> hits = new List<IClickable>();
+					GTInput.ProcessNodes(ref hits, p_root, position);
+					hits.Sort(delegate(IClickable a, IClickable b)
 					{
 						return b.Layer.CompareTo(a.Layer);
 					});
-					if (list2.Count > 0)
+					if (hits.Count > 0)
 					{
 						// A click fires only when the release lands on the same topmost element
 						// that was pressed.
-						if (list2[0] == m_selectedElement)
+						if (hits[0] == m_selectedElement)
 						{
 							m_selectedElement.OnClick();
 						}
 						else
 						{
-							list2[0].OnTouchUp();
+							hits[0].OnTouchUp();
 						}
 					}
 					m_selectedElement = null;
 				}
 				else if (touchLocation.State == TouchLocationState.Moved)
 				{
-					m_touchPosition = vector;
+					m_touchPosition = position;
 				}
 				break;
 			}
@@ -120,9 +120,8 @@ namespace DraviRia.Utils
 			{
 				return;
 			}
-			if (p_node is IClickable)
+			if (p_node is IClickable clickable)
 			{
-				IClickable clickable = (IClickable)p_node;
 				if (clickable.HitTest(p_position))
 				{
 					p_hitElements.Add(clickable);

@@ -69,7 +69,7 @@ namespace DraviRia.Utils
 			// As in UpdateSize, a label with no font draws no text.
 			if (m_font != null && m_text != null && m_text != string.Empty)
 			{
-				p_spriteBatch.DrawString(m_font, m_text, new Vector2((float)Bounds.Left, (float)Bounds.Top), m_tint);
+				p_spriteBatch.DrawString(m_font, m_text, new Vector2(Bounds.Left, Bounds.Top), m_tint);
 			}
 			base.Draw(p_spriteBatch);
 		}

@@ -119,23 +119,23 @@ namespace DraviRia.Utils
 		{
 			get
 			{
-				Vector3 localPosition = m_localPosition;
+				Vector3 position = m_localPosition;
 				if (m_parentNode != null)
 				{
-					localPosition = Vector3.Transform(localPosition, m_parentNode.WorldTransformMatrix);
+					position = Vector3.Transform(position, m_parentNode.WorldTransformMatrix);
 				}
-				return localPosition;
+				return position;
 			}
 			set
 			{
-				Vector3 vector = value;
+				Vector3 localPosition = value;
 				if (m_parentNode != null)
 				{
 					// A world position is turned into the parent's local space through the inverse
 					// of the parent's world matrix.
-					vector = Vector3.Transform(vector, Matrix.Invert(m_parentNode.WorldTransformMatrix));
+					localPosition = Vector3.Transform(localPosition, Matrix.Invert(m_parentNode.WorldTransformMatrix));
 				}
-				LocalPosition = vector;
+				LocalPosition = localPosition;
 			}
 		}
 		
@@ -167,7 +167,7 @@ namespace DraviRia.Utils
 		{
 			get
 			{
-				return new Vector2((float)m_width, (float)m_height);
+				return new Vector2(m_width, m_height);
 			}
 			set
 			{
@@ -180,21 +180,21 @@ namespace DraviRia.Utils
 		{
 			get
 			{
-				Quaternion localRotation = m_localRotation;
+				Quaternion rotation = m_localRotation;
 				if (m_parentNode != null)
 				{
-					localRotation *= m_parentNode.Rotation;
+					rotation *= m_parentNode.Rotation;
 				}
-				return localRotation;
+				return rotation;
 			}
 			set
 			{
-				Quaternion quaternion = value;
+				Quaternion localRotation = value;
 				if (m_parentNode != null)
 				{
-					quaternion *= Quaternion.Inverse(m_parentNode.Rotation);
+					localRotation *= Quaternion.Inverse(m_parentNode.Rotation);
 				}
-				LocalRotation = quaternion;
+				LocalRotation = localRotation;
 			}
 		}
 		
@@ -204,10 +204,10 @@ namespace DraviRia.Utils
 			{
 				// Bounds ignores rotation; it is an axis-aligned box moved by the anchor from the
 				// world position.
-				int num = (int)Position.X;
-				int num2 = (int)Position.Y;
-				int num3 = (int)((float)m_width * Scale.X);
-				int num4 = (int)((float)m_height * Scale.Y);
+				int x = (int)Position.X;
+				int y = (int)Position.Y;
+				int width = (int)(m_width * Scale.X);
+				int height = (int)(m_height * Scale.Y);
 				switch (Anchor)
 				{
 					case Anchor.TopLeft:
@@ -217,50 +217,50 @@ namespace DraviRia.Utils
 					case Anchor.TopCenter:
 					{
 						// Integer halves round down, so a width of 5 moves the box 2 pixels left.
-						num -= num3 / 2;
+						x -= width / 2;
 						break;
 					}
 					case Anchor.TopRight:
 					{
-						num -= num3;
+						x -= width;
 						break;
 					}
 					case Anchor.CenterLeft:
 					{
-						num2 -= num4 / 2;
+						y -= height / 2;
 						break;
 					}
 					case Anchor.Center:
 					{
-						num -= num3 / 2;
-						num2 -= num4 / 2;
+						x -= width / 2;
+						y -= height / 2;
 						break;
 					}
 					case Anchor.CenterRight:
 					{
-						num -= num3;
-						num2 -= num4 / 2;
+						x -= width;
+						y -= height / 2;
 						break;
 					}
 					case Anchor.BottomLeft:
 					{
-						num2 -= num4;
+						y -= height;
 						break;
 					}
 					case Anchor.BottomCenter:
 					{
-						num -= num3 / 2;
-						num2 -= num4;
+						x -= width / 2;
+						y -= height;
 						break;
 					}
 					case Anchor.BottomRight:
 					{
-						num -= num3;
-						num2 -= num4;
+						x -= width;
+						y -= height;
 						break;
 					}
 				}
-				return new Rectangle(num, num2, num3, num4);
+				return new Rectangle(x, y, width, height);
 			}
 		}
 		
@@ -268,29 +268,29 @@ namespace DraviRia.Utils
 		{
 			get
 			{
-				Vector3 vector = m_localScale;
+				Vector3 scale = m_localScale;
 				if (m_parentNode != null)
 				{
-					Vector3 vector2 = m_parentNode.Scale;
+					Vector3 parentScale = m_parentNode.Scale;
 					// World scale multiplies each axis by the parent's; a local 0.5 under a parent
 					// 2 gives 1.
-					vector.X = m_localScale.X * vector2.X;
-					vector.Y = m_localScale.Y * vector2.Y;
-					vector.Z = m_localScale.Z * vector2.Z;
+					scale.X = m_localScale.X * parentScale.X;
+					scale.Y = m_localScale.Y * parentScale.Y;
+					scale.Z = m_localScale.Z * parentScale.Z;
 				}
-				return vector;
+				return scale;
 			}
 			set
 			{
-				Vector3 vector = value;
+				Vector3 localScale = value;
 				if (m_parentNode != null)
 				{
-					Vector3 vector2 = m_parentNode.Scale;
-					vector.X = value.X / vector2.X;
-					vector.Y = value.Y / vector2.Y;
-					vector.Z = value.Z / vector2.Z;
+					Vector3 parentScale = m_parentNode.Scale;
+					localScale.X = value.X / parentScale.X;
+					localScale.Y = value.Y / parentScale.Y;
+					localScale.Z = value.Z / parentScale.Z;
 				}
-				LocalScale = vector;
+				LocalScale = localScale;
 			}
 		}
 		
@@ -386,8 +386,7 @@ namespace DraviRia.Utils
 			// higher Z on top.
 			m_childNodes.Sort(delegate(GTNode a, GTNode b)
 			{
-				Vector3 localPosition = a.LocalPosition;
-				return localPosition.Z.CompareTo(b.LocalPosition.Z);
+				return a.LocalPosition.Z.CompareTo(b.LocalPosition.Z);
 			});
 			foreach (GTNode child in m_childNodes)
 			{

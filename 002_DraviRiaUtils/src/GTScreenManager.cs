@@ -37,17 +37,17 @@ namespace DraviRia.Utils
 			// Copying into a second stack turns the order round, so lower screens are drawn first
 			// and the top one last.
 			Stack<GTScreen> stack = new Stack<GTScreen>();
-			foreach (GTScreen item in m_screens)
+			foreach (GTScreen screen in m_screens)
 			{
-				stack.Push(item);
-				if (item.BlockDraw)
+				stack.Push(screen);
+				if (screen.BlockDraw)
 				{
 					break;
 				}
 			}
-			foreach (GTScreen item2 in stack)
+			foreach (GTScreen screen in stack)
 			{
-				item2.Draw(gameTime);
+				screen.Draw(gameTime);
 			}
 		}
 		
